@@ -53,6 +53,7 @@ namespace SingleFilePublishGUI
             {
                 projectFilePathTextBox.Text = openFileDialog.FileName;
             }
+            openFileDialog.Dispose();
         }
 
         private void publishButton_Click(object sender, EventArgs e)
@@ -80,12 +81,21 @@ namespace SingleFilePublishGUI
                 }
             };
 
-            process.Start();
+            try
+            {
+                process.Start();
+            }
+            catch (System.ComponentModel.Win32Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Chyba", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
 
             // Read all output before waiting, because waiting first can deadlock once the
             // redirected pipe fills. Both calls block the UI thread until the build ends.
             string result = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
+            process.Dispose();
 
             outputTextBox.Text = result;
             MessageBox.Show("Proces dokončen.", "Dokončeno", MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -65,13 +65,19 @@ namespace SingleFilePublishGUI.Tests
         }
 
         [Fact]
-        public void PublishRefusesEmptyPath()
+        public void PublishReportsEmptyPathAndMissingMsbuild()
         {
+            string path = Environment.GetEnvironmentVariable("PATH");
             using (var form = new MainForm())
             {
                 form.Show();
                 Assert.Equal("Chyba", Click(form, 3, box => box.Close()));
                 Assert.Equal("", form.Controls[1].Text);
+
+                form.Controls[0].Text = TempProject("<Project />");
+                Environment.SetEnvironmentVariable("PATH", Path.GetTempPath());
+                try { Assert.Equal("Chyba", Click(form, 3, box => box.Close())); }
+                finally { Environment.SetEnvironmentVariable("PATH", path); }
             }
         }
     }
